@@ -87,8 +87,8 @@ public class UpdateKSP : MonoBehaviour {
 		
 		advSet = GameObject.Find("AdvSettings").GetComponent<AdvancedSettings>();
 		patcherIsDoneDownloading = false;
-		if (File.Exists(ApplicationRootPath() + "/buildId.txt")) {
-			string[] buildFile = File.ReadAllLines(ApplicationRootPath() + "/buildId.txt");
+		if (File.Exists(ApplicationRootPath() + "/buildID.txt")) {
+			string[] buildFile = File.ReadAllLines(ApplicationRootPath() + "/buildID.txt");
 			foreach (string line in buildFile) {
 				if (line.Contains("=")) {
 					string[] keyValue = line.Split ('=');
@@ -373,6 +373,7 @@ public class UpdateKSP : MonoBehaviour {
 			p.StartInfo.Arguments = "775 \"" + Path.Combine(ApplicationRootPath(), "Patcher") + "\""; 
 			p.StartInfo.Verb = "runas";
 			p.Start();
+			p.WaitForExit();
 		}
 		
 		try {	
