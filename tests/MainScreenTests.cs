@@ -27,6 +27,7 @@ public class MainScreenTests
 		Assert.True(l.Printed("Downloaded fresh patcher!"));
 		l.Do("click Play");
 		Assert.Equal("Play texture=playOff", l.Line("Play"));
+		Assert.DoesNotContain("Arguments:", l.Output);
 		Assert.False(Engine.quit);
 	}
 
@@ -106,25 +107,26 @@ public class MainScreenTests
 	}
 
 	[Fact]
-	public void UpdateLightsWhenTheServerHasANewerBuild()
+	public void UpdateLightsWhenANewerBuildIsOut()
 	{
 		using Launch l = new Launch();
 		l.OldPatcher();
 		l.Start();
 		Assert.True(l.Until(() => l.Line("Update") == "Update texture=updateOn"));
+		Assert.Contains("Last BuildID: 705", l.Output);
 		Assert.Contains("Downloaded fresh patcher!", l.Output);
 		Assert.True(File.Exists(l["Patcher.zip"]));
 		Assert.Null(l.Line("Check"));
 	}
 
 	[Fact]
-	public void UpdateStaysOffWhenTheLocalVersionFileIsCurrent()
+	public void UpdateStaysOffWhenTheServersBuildIsInstalled()
 	{
 		using Launch l = new Launch();
-		File.WriteAllText(l["KSP_LATEST_VERSION.vrs"], "BUILD = 642\n");
-		l.OldPatcher();
+		File.WriteAllText(l["buildID.txt"], "build id = 00705\n2026-12-01_10-00-00\nBranch: master\n");
+		File.WriteAllText(l["Patcher"], "an older patcher");
 		l.Start();
-		Assert.True(l.Printed("Last BuildID: 642"));
+		Assert.True(l.Printed("Last BuildID: 705"));
 		Assert.True(l.Printed("Downloaded fresh patcher!"));
 		l.Do("wait 0.2");
 		Assert.Equal("Update", l.Line("Update"));

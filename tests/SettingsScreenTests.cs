@@ -90,7 +90,9 @@ public class SettingsScreenTests
 		Assert.Equal("sm3ShaderLabel text=\"Enabled\"", l.Line("sm3ShaderLabel"));
 		l.Do("click textureQPlusBut");
 		Assert.Equal("textureQLabel text=\"Full Res\"", l.Line("textureQLabel"));
-		for (int i = 0; i < 4; i++) {
+		l.Do("click textureQMinusBut");
+		Assert.Equal("textureQLabel text=\"Half Res\"", l.Line("textureQLabel"));
+		for (int i = 0; i < 3; i++) {
 			l.Do("click textureQMinusBut");
 			l.Do("click antiAliasPlusBut");
 			l.Do("click vSyncPlusBut");
