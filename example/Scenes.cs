@@ -7,7 +7,7 @@ using UnityEngine;
 // The launcher's two scenes, built in code the way the Unity scenes held them, and the start that loads them.
 public static class Scenes
 {
-	public const string Site = "https://launcher.example/";
+	const string Site = "https://launcher.example/";
 	static string newsURL;
 
 	// Works in the install folder, points the launcher at the server (when given) and loads scene 0.
