@@ -65,14 +65,6 @@ public class Launch : IDisposable
 		return Program.Show().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + " "));
 	}
 
-	// Sets up a Patcher that differs from the server's, so that the launcher fetches Patcher.zip, and a newer build in
-	// a local KSP_LATEST_VERSION.vrs: read from a file, the build is known before the server answers the patcher's MD5.
-	public void OldPatcher()
-	{
-		File.WriteAllText(this["Patcher"], "an older patcher");
-		File.WriteAllText(this["KSP_LATEST_VERSION.vrs"], "BUILD = 705\n");
-	}
-
 	public void AdvancedSettings(bool dontShow, bool flags)
 	{
 		File.WriteAllLines(this["KSPLauncher_Data/E5150.cfg.bak"], new[] {

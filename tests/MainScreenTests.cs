@@ -98,7 +98,6 @@ public class MainScreenTests
 	{
 		using Launch l = new Launch();
 		File.WriteAllText(l["buildID.txt"], "build id = 00642\n2026-11-20_10-00-00\nBranch: NewDemo\n");
-		l.OldPatcher();
 		l.Start();
 		Assert.True(l.Printed("Downloaded fresh patcher!"));
 		l.Do("click Banner");
@@ -110,13 +109,35 @@ public class MainScreenTests
 	public void UpdateLightsWhenANewerBuildIsOut()
 	{
 		using Launch l = new Launch();
-		l.OldPatcher();
 		l.Start();
 		Assert.True(l.Until(() => l.Line("Update") == "Update texture=updateOn"));
 		Assert.Contains("Last BuildID: 705", l.Output);
 		Assert.Contains("Downloaded fresh patcher!", l.Output);
 		Assert.True(File.Exists(l["Patcher.zip"]));
 		Assert.Null(l.Line("Check"));
+	}
+
+	[Fact]
+	public void CurrentPatcher_UpdateLightsWithoutAFetch()
+	{
+		using Launch l = new Launch();
+		File.Copy(Path.Combine(Launch.Root, "stubs/LauncherServer/data/patcher/linux/Patcher"), l["Patcher"]);
+		l.Start();
+		Assert.True(l.Until(() => l.Line("Update") == "Update texture=updateOn"));
+		Assert.Contains("ALLOW UPDATE? True", l.Output);
+		Assert.False(File.Exists(l["Patcher.zip"]));
+	}
+
+	[Fact]
+	public void LocalVersionFileIsReadInsteadOfTheServer()
+	{
+		using Launch l = new Launch();
+		File.WriteAllText(l["KSP_LATEST_VERSION.vrs"], "BUILD = 642\n");
+		l.Start();
+		Assert.True(l.Printed("Last BuildID: 642"));
+		Assert.True(l.Printed("Downloaded fresh patcher!"));
+		l.Do("wait 0.2");
+		Assert.Equal("Update", l.Line("Update"));
 	}
 
 	[Fact]
@@ -148,7 +169,6 @@ public class MainScreenTests
 	public void UpdateRunsThePatcherThenTurnsPlayAndSettingsBackOn()
 	{
 		using Launch l = new Launch();
-		l.OldPatcher();
 		l.Start();
 		Assert.True(l.Until(() => l.Line("Update") == "Update texture=updateOn"));
 		l.Do("click Update");

@@ -48,6 +48,9 @@ public class UpdateKSP : MonoBehaviour {
 	
 	//for use to whether we really need to update or not.
 	bool needsUpdate;
+	
+	//set once CheckUpdate has read the latest build, so needsUpdate can be trusted.
+	bool versionChecked;
 		
 	
 	bool allowUpdate;
@@ -200,6 +203,7 @@ public class UpdateKSP : MonoBehaviour {
 			if (buildID < latestBuildID) {
 				needsUpdate = true;
 			}
+			versionChecked = true;
 
 		}
 	}
@@ -242,6 +246,10 @@ public class UpdateKSP : MonoBehaviour {
 				dlPatcher = false;
 				isChecking = false;
 				yield break;
+			}
+			
+			while (!versionChecked) {
+				yield return null;
 			}
 
 			String remotemd5 = patcherChecker.text;
@@ -305,6 +313,10 @@ public class UpdateKSP : MonoBehaviour {
 			//Well, it's apparently not there,  GIMME GIMME!
 			print ("[Updater] Patcher does NOT exist! Redownloading.");
 			dlPatcher = true;
+		}
+		
+		while (!versionChecked) {
+			yield return null;
 		}
 		
 		if (dlPatcher) {
