@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,13 @@ public class Launch : IDisposable
 		Program.Command(command);
 	}
 
+	// A fresh copy fetches the patcher first, and the Settings button is off until that has ended.
+	public void OpenSettings()
+	{
+		Until(() => Line("Check") == null && Line("Settings") == "Settings texture=onTex");
+		Do("click Settings");
+	}
+
 	// Runs frames until done holds, at most that long.
 	public bool Until(Func<bool> done, double seconds = 10)
 	{
@@ -63,6 +71,13 @@ public class Launch : IDisposable
 	public string Line(string name)
 	{
 		return Program.Show().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + " "));
+	}
+
+	// What the game stand-in was started with; it runs on after the launcher has quit, so no frames are run here.
+	public string GameArguments()
+	{
+		SpinWait.SpinUntil(() => File.Exists(this["started.log"]) && File.ReadAllText(this["started.log"]).EndsWith("\n"), 10000);
+		return File.Exists(this["started.log"]) ? File.ReadAllText(this["started.log"]).Trim() : null;
 	}
 
 	public void AdvancedSettings(bool dontShow, bool flags)

@@ -13,8 +13,8 @@ public class MainScreenTests
 		l.Start();
 		Assert.True(l.Until(() => l.Line("Play") == "Play texture=playOn"));
 		l.Do("click Play");
-		Assert.True(l.Until(() => Engine.quit && File.Exists(l["started.log"])));
-		Assert.Equal("LC_ALL=C -popupwindow -nolog -force-gfx-st", File.ReadAllText(l["started.log"]).Trim());
+		Assert.True(l.Until(() => Engine.quit));
+		Assert.Equal("LC_ALL=C -popupwindow -nolog -force-gfx-st", l.GameArguments());
 	}
 
 	[Fact]
@@ -37,7 +37,8 @@ public class MainScreenTests
 		using Launch l = new Launch();
 		l.AdvancedSettings(true, false);
 		l.Start();
-		Assert.True(l.Until(() => Engine.quit && File.Exists(l["started.log"])));
+		Assert.True(l.Until(() => Engine.quit));
+		Assert.NotNull(l.GameArguments());
 		Assert.Contains("value=DISABLED", l.Output);
 	}
 
@@ -46,8 +47,7 @@ public class MainScreenTests
 	{
 		using Launch l = new Launch();
 		l.Start();
-		Assert.True(l.Until(() => l.Line("Settings") == "Settings texture=onTex"));
-		l.Do("click Settings");
+		l.OpenSettings();
 		Assert.NotNull(l.Line("SettingsUI"));
 		Assert.Null(l.Line("Play"));
 	}

@@ -10,7 +10,7 @@ public class SettingsScreenTests
 	{
 		Launch l = new Launch();
 		l.Start();
-		l.Do("click Settings");
+		l.OpenSettings();
 		return l;
 	}
 
@@ -61,7 +61,7 @@ public class SettingsScreenTests
 		l.Start();
 		Assert.Equal("SETTINGS_FILE_VERSION = 1.0.0", l.Setting("SETTINGS_FILE_VERSION"));
 		Assert.Equal("SCREEN_RESOLUTION_WIDTH = 1280", l.Setting("SCREEN_RESOLUTION_WIDTH"));
-		l.Do("click Settings");
+		l.OpenSettings();
 		Assert.Equal("screenResLabel text=\"1280x720\"", l.Line("screenResLabel"));
 	}
 

@@ -33,7 +33,14 @@ public static class LauncherServer
 				} catch (HttpListenerException) {
 					return;
 				}
-				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+				ThreadPool.QueueUserWorkItem(_ => {
+					try {
+						Answer(context);
+					} catch (Exception e) {
+						// e.g. the launcher quit mid-request; the server goes on.
+						Console.WriteLine("Answer " + context.Request.Url.AbsolutePath + ": " + e.Message);
+					}
+				});
 			}
 		}) { IsBackground = true }.Start();
 		return listener;
