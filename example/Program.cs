@@ -34,8 +34,8 @@ public static class Program
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string verb = words.Length > 0 ? words[0] : "";
 		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
-		if (verb == "wait" && words.Length == 2) {
-			Frames(double.Parse(words[1], CultureInfo.InvariantCulture));
+		if (verb == "wait" && words.Length == 2 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds)) {
+			Frames(seconds);
 			return;
 		} else if (verb == "show") {
 			Console.Write(Show());
@@ -46,8 +46,9 @@ public static class Program
 			Engine.Click(target);
 		} else if (verb == "hover" && words.Length == 2) {
 			Engine.Hover(target);
-		} else if (verb == "slide" && words.Length == 3 && target.GetComponent<UISlider>() != null) {
-			target.GetComponent<UISlider>().Value = float.Parse(words[2], CultureInfo.InvariantCulture);
+		} else if (verb == "slide" && words.Length == 3 && target.GetComponent<UISlider>() != null
+			&& float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) {
+			target.GetComponent<UISlider>().Value = value;
 		} else {
 			Console.WriteLine("commands: click NAME, hover NAME, slide NAME VALUE, wait SECONDS, show, close");
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -20,6 +21,7 @@ public class Launch : IDisposable
 	readonly string temp = Directory.CreateTempSubdirectory("launcher").FullName;
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public Launch()
 	{
@@ -95,6 +97,9 @@ public class Launch : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		CultureInfo.CurrentCulture = culture;
+		// Play hands the locale to the game through the launcher's own environment.
+		Environment.SetEnvironmentVariable("LC_ALL", null);
 		Engine.Reset();
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Directory.SetCurrentDirectory(Root);

@@ -14,7 +14,7 @@ public class MainScreenTests
 		Assert.True(l.Until(() => l.Line("Play") == "Play texture=playOn"));
 		l.Do("click Play");
 		Assert.True(l.Until(() => Engine.quit));
-		Assert.Equal("LC_ALL=C -popupwindow -nolog -force-gfx-st", l.GameArguments());
+		Assert.Equal("-popupwindow -nolog -force-gfx-st (LC_ALL=C)", l.GameArguments());
 	}
 
 	[Fact]
@@ -118,6 +118,17 @@ public class MainScreenTests
 	}
 
 	[Fact]
+	public void FailedPatcherFetch_UpdateStaysOff()
+	{
+		using Launch l = new Launch();
+		File.WriteAllText(l["KSP_LATEST_VERSION.vrs"], "BUILD = 705\n");
+		l.Start("http://127.0.0.1:1");
+		Assert.True(l.Printed("Connection refused"));
+		l.Do("wait 0.2");
+		Assert.Equal("Update", l.Line("Update"));
+	}
+
+	[Fact]
 	public void CurrentPatcher_UpdateLightsWithoutAFetch()
 	{
 		using Launch l = new Launch();
@@ -171,6 +182,7 @@ public class MainScreenTests
 		using Launch l = new Launch();
 		l.Start();
 		Assert.True(l.Until(() => l.Line("Update") == "Update texture=updateOn"));
+		Directory.SetCurrentDirectory(Launch.Root);
 		l.Do("click Update");
 		Assert.Equal("Play texture=playOff", l.Line("Play"));
 		Assert.Equal("Settings texture=offTex", l.Line("Settings"));

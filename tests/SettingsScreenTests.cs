@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -39,10 +40,15 @@ public class SettingsScreenTests
 		Assert.NotNull(l.Line("Play"));
 	}
 
-	[Fact]
-	public void SettingsFileIsBackedUpAndSavedKeepingItsNodes()
+	[Theory]
+	[InlineData("")]
+	[InlineData("de-DE")]
+	public void SettingsFileIsBackedUpAndSavedKeepingItsNodes(string culture)
 	{
-		using Launch l = Open();
+		using Launch l = new Launch();
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		l.Start();
+		l.OpenSettings();
 		string[] original = File.ReadAllLines(l["settings.cfg"]);
 		Assert.Equal(original, File.ReadAllLines(l["KSPLauncher_Data/settings.cfg.bak"]));
 		l.Do("slide terrainDetailSlider 1");
@@ -51,6 +57,8 @@ public class SettingsScreenTests
 		string[] nodes = original.SkipWhile(line => line != "PITCH_DOWN").Select(line => line == "\tpreset = Default" ? "\tpreset = High" : line).ToArray();
 		Assert.Equal(nodes, saved.SkipWhile(line => line != "PITCH_DOWN"));
 		Assert.Contains("QUALITY_PRESET =3", saved);
+		Assert.Contains("PLANET_SCATTER_FACTOR =0.5", saved);
+		Assert.Contains("MUSIC_VOLUME =0.5", saved);
 	}
 
 	[Fact]
@@ -74,6 +82,20 @@ public class SettingsScreenTests
 		l.Start();
 		Assert.Contains("Incompatible backup file", l.Output);
 		Assert.Equal(other, File.ReadAllText(l["settings.cfg"]));
+	}
+
+	[Fact]
+	public void SettingsFileOfAnotherVersionIsRebuiltFromAGoodBackup()
+	{
+		using Launch l = new Launch();
+		File.Copy(l["settings.cfg"], l["KSPLauncher_Data/settings.cfg.bak"]);
+		File.WriteAllText(l["settings.cfg"], File.ReadAllText(l["settings.cfg"]).Replace("SETTINGS_FILE_VERSION = 1.0.0", "SETTINGS_FILE_VERSION = 0.9.0"));
+		l.Start();
+		Assert.Equal("SETTINGS_FILE_VERSION = 1.0.0", l.Setting("SETTINGS_FILE_VERSION"));
+		l.OpenSettings();
+		Assert.Equal("renderQLabel text=\"Good\"", l.Line("renderQLabel"));
+		l.Do("click accept");
+		Assert.Equal("MUSIC_VOLUME =0.5", l.Setting("MUSIC_VOLUME"));
 	}
 
 	[Fact]
@@ -104,6 +126,8 @@ public class SettingsScreenTests
 		l.Do("slide renderQSlider 2");
 		l.Do("slide aeroFXSlider 0");
 		l.Do("click fullScreenBox");
+		l.Do("slide terrainDetailSlider 0.8");
+		Assert.Equal("terrainDetailLabel text=\"High\"", l.Line("terrainDetailLabel"));
 		Assert.Equal("textureQLabel text=\"Eight Res\"", l.Line("textureQLabel"));
 		Assert.Equal("antiAliasLabel text=\"8x\"", l.Line("antiAliasLabel"));
 		Assert.Equal("vSyncLabel text=\"Every Second VBlank\"", l.Line("vSyncLabel"));
@@ -115,6 +139,19 @@ public class SettingsScreenTests
 		l.Do("click apply");
 		Assert.Equal(new[] { "TEXTURE_QUALITY =3", "ANTI_ALIASING =8", "SYNC_VBL =2", "FRAMERATE_LIMIT =-1", "SCREEN_RESOLUTION_WIDTH =1920", "QUALITY_PRESET =5", "AERO_FX_QUALITY =0", "FULLSCREEN =True" },
 			new[] { "TEXTURE_QUALITY", "ANTI_ALIASING", "SYNC_VBL", "FRAMERATE_LIMIT", "SCREEN_RESOLUTION_WIDTH", "QUALITY_PRESET", "AERO_FX_QUALITY", "FULLSCREEN" }.Select(l.Setting));
+		Assert.Contains("\tpreset = High", File.ReadAllLines(l["settings.cfg"]));
+	}
+
+	[Theory]
+	[InlineData("20", "60 FPS")]
+	[InlineData("240", "180 FPS")]
+	public void FrameLimitOutsideTheListStartsAtTheNearestLimit(string limit, string label)
+	{
+		using Launch l = new Launch();
+		File.WriteAllText(l["settings.cfg"], File.ReadAllText(l["settings.cfg"]).Replace("FRAMERATE_LIMIT = 60", "FRAMERATE_LIMIT = " + limit));
+		l.Start();
+		l.OpenSettings();
+		Assert.Equal("frameLimitLabel text=\"" + label + "\"", l.Line("frameLimitLabel"));
 	}
 
 	[Theory]
@@ -155,6 +192,16 @@ public class SettingsScreenTests
 		l.Do("click accept");
 		Assert.Equal("MUSIC_VOLUME =0.25", l.Setting("MUSIC_VOLUME"));
 		Assert.Equal("SOUND_NORMALIZER_ENABLED =False", l.Setting("SOUND_NORMALIZER_ENABLED"));
+	}
+
+	[Fact]
+	public void MistypedNumbersPrintTheCommands()
+	{
+		using Launch l = Open();
+		l.Do("wait soon");
+		l.Do("slide renderQSlider high");
+		Assert.Equal(3, l.Output.Split("commands: click NAME").Length);
+		Assert.Equal("renderQLabel text=\"Good\"", l.Line("renderQLabel"));
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using System.Linq;
+using System.Globalization;
 
 public class CFGFileOperator : MonoBehaviour
 {
@@ -40,19 +41,24 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (File.Exists(settingsPath))
         {
-            try
-            {
-                File.Copy(settingsPath, bakPath, true);
-                Debug.Log("Backup file overwritten");
-            }
-            catch (IOException e)
-            {
-                Debug.Log("Could not overwrite backup file, reason " + e.Message);
-            }
             cfgFileLines = File.ReadAllLines(settingsPath).OfType<String>().ToList();
+            //an incompatible file must not overwrite the backup it can be rebuilt from
+            if (checkSettingsFile() || !File.Exists(bakPath))
+            {
+                try
+                {
+                    File.Copy(settingsPath, bakPath, true);
+                    Debug.Log("Backup file overwritten");
+                }
+                catch (IOException e)
+                {
+                    Debug.Log("Could not overwrite backup file, reason " + e.Message);
+                }
+            }
             if (!checkSettingsFile())
             {
                 createSettingsFile();
+                initializeUIVariables();
                 return;
             }
             int lim = 0;
@@ -153,15 +159,15 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("PLANET_SCATTER_FACTOR "))
         {
-            settingsDict["PLANET_SCATTER_FACTOR "] = scatterDensity.ToString("0.0");
+            settingsDict["PLANET_SCATTER_FACTOR "] = scatterDensity.ToString("0.0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("QUALITY_PRESET "))
         {
-            settingsDict["QUALITY_PRESET "] = renderQ.ToString("0");
+            settingsDict["QUALITY_PRESET "] = renderQ.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("TEXTURE_QUALITY "))
         {
-            settingsDict["TEXTURE_QUALITY "] = textureQ.ToString("0");
+            settingsDict["TEXTURE_QUALITY "] = textureQ.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("FALLBACK_PART_SHADERS "))
         {
@@ -169,7 +175,7 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("AERO_FX_QUALITY "))
         {
-            settingsDict["AERO_FX_QUALITY "] = aeroFXQ.ToString("0");
+            settingsDict["AERO_FX_QUALITY "] = aeroFXQ.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SCREEN_RESOLUTION_WIDTH ") && settingsDict.ContainsKey("SCREEN_RESOLUTION_HEIGHT "))
         {
@@ -182,35 +188,35 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("ANTI_ALIASING "))
         {
-            settingsDict["ANTI_ALIASING "] = antialias.ToString("0");
+            settingsDict["ANTI_ALIASING "] = antialias.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SYNC_VBL "))
         {
-            settingsDict["SYNC_VBL "] = vsync.ToString("0");
+            settingsDict["SYNC_VBL "] = vsync.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("FRAMERATE_LIMIT "))
         {
-            settingsDict["FRAMERATE_LIMIT "] = fpsLimit.ToString("0");
+            settingsDict["FRAMERATE_LIMIT "] = fpsLimit.ToString("0", CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SHIP_VOLUME "))
         {
-            settingsDict["SHIP_VOLUME "] = shipVol.ToString();
+            settingsDict["SHIP_VOLUME "] = shipVol.ToString(CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("AMBIENCE_VOLUME "))
         {
-            settingsDict["AMBIENCE_VOLUME "] = ambienceVol.ToString();
+            settingsDict["AMBIENCE_VOLUME "] = ambienceVol.ToString(CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("MUSIC_VOLUME "))
         {
-            settingsDict["MUSIC_VOLUME "] = musicVol.ToString();
+            settingsDict["MUSIC_VOLUME "] = musicVol.ToString(CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("UI_VOLUME "))
         {
-            settingsDict["UI_VOLUME "] = uiVol.ToString();
+            settingsDict["UI_VOLUME "] = uiVol.ToString(CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("VOICE_VOLUME "))
         {
-            settingsDict["VOICE_VOLUME "] = voicesVol.ToString();
+            settingsDict["VOICE_VOLUME "] = voicesVol.ToString(CultureInfo.InvariantCulture);
         }
 
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_ENABLED "))
@@ -219,11 +225,11 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_THRESHOLD "))
         {
-            settingsDict["SOUND_NORMALIZER_THRESHOLD "] = normalizerThreshold.ToString();
+            settingsDict["SOUND_NORMALIZER_THRESHOLD "] = normalizerThreshold.ToString(CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_RESPONSIVENESS "))
         {
-            settingsDict["SOUND_NORMALIZER_RESPONSIVENESS "] = normalizerResponsiveness.ToString();
+            settingsDict["SOUND_NORMALIZER_RESPONSIVENESS "] = normalizerResponsiveness.ToString(CultureInfo.InvariantCulture);
         }
         writeSettingsFile();
     }
@@ -245,15 +251,15 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("PLANET_SCATTER_FACTOR "))
         {
-            scatterDensity = float.Parse(settingsDict["PLANET_SCATTER_FACTOR "]);
+            scatterDensity = float.Parse(settingsDict["PLANET_SCATTER_FACTOR "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("QUALITY_PRESET "))
         {
-            renderQ = float.Parse(settingsDict["QUALITY_PRESET "]);
+            renderQ = float.Parse(settingsDict["QUALITY_PRESET "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("TEXTURE_QUALITY "))
         {
-            textureQ = float.Parse(settingsDict["TEXTURE_QUALITY "]);
+            textureQ = float.Parse(settingsDict["TEXTURE_QUALITY "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("FALLBACK_PART_SHADERS "))
         {
@@ -261,7 +267,7 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("AERO_FX_QUALITY "))
         {
-            aeroFXQ = float.Parse(settingsDict["AERO_FX_QUALITY "]);
+            aeroFXQ = float.Parse(settingsDict["AERO_FX_QUALITY "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SCREEN_RESOLUTION_WIDTH ") && settingsDict.ContainsKey("SCREEN_RESOLUTION_HEIGHT "))
         {
@@ -273,35 +279,35 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("ANTI_ALIASING "))
         {
-            antialias = float.Parse(settingsDict["ANTI_ALIASING "]);
+            antialias = float.Parse(settingsDict["ANTI_ALIASING "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SYNC_VBL "))
         {
-            vsync = float.Parse(settingsDict["SYNC_VBL "]);
+            vsync = float.Parse(settingsDict["SYNC_VBL "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("FRAMERATE_LIMIT "))
         {
-            fpsLimit = float.Parse(settingsDict["FRAMERATE_LIMIT "]);
+            fpsLimit = float.Parse(settingsDict["FRAMERATE_LIMIT "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SHIP_VOLUME "))
         {
-            shipVol = float.Parse(settingsDict["SHIP_VOLUME "]);
+            shipVol = float.Parse(settingsDict["SHIP_VOLUME "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("AMBIENCE_VOLUME "))
         {
-            ambienceVol = float.Parse(settingsDict["AMBIENCE_VOLUME "]);
+            ambienceVol = float.Parse(settingsDict["AMBIENCE_VOLUME "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("MUSIC_VOLUME "))
         {
-            musicVol = float.Parse(settingsDict["MUSIC_VOLUME "]);
+            musicVol = float.Parse(settingsDict["MUSIC_VOLUME "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("UI_VOLUME "))
         {
-            uiVol = float.Parse(settingsDict["UI_VOLUME "]);
+            uiVol = float.Parse(settingsDict["UI_VOLUME "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("VOICE_VOLUME "))
         {
-            voicesVol = float.Parse(settingsDict["VOICE_VOLUME "]);
+            voicesVol = float.Parse(settingsDict["VOICE_VOLUME "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_ENABLED "))
         {
@@ -309,11 +315,11 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_THRESHOLD "))
         {
-            normalizerThreshold = float.Parse(settingsDict["SOUND_NORMALIZER_THRESHOLD "]);
+            normalizerThreshold = float.Parse(settingsDict["SOUND_NORMALIZER_THRESHOLD "], CultureInfo.InvariantCulture);
         }
         if (settingsDict.ContainsKey("SOUND_NORMALIZER_RESPONSIVENESS "))
         {
-            normalizerResponsiveness = float.Parse(settingsDict["SOUND_NORMALIZER_RESPONSIVENESS "]);
+            normalizerResponsiveness = float.Parse(settingsDict["SOUND_NORMALIZER_RESPONSIVENESS "], CultureInfo.InvariantCulture);
         }
     }
 

@@ -131,7 +131,7 @@ public class Play : MonoBehaviour {
 	private string launchFlags() {
 		string readValue = string.Empty;
 		if (advSet.extChar) {
-			readValue += "LC_ALL=C ";
+			Environment.SetEnvironmentVariable("LC_ALL", "C");
 		}
 		if (advSet.fakeFullS) {
 			readValue += "-popupwindow ";

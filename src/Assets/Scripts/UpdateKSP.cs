@@ -341,7 +341,7 @@ public class UpdateKSP : MonoBehaviour {
 		try {
 			ServicePointManager.ServerCertificateValidationCallback = 
 				delegate(object s, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) {
-					return true;
+					return sslPolicyErrors == SslPolicyErrors.None;
 				};
 		} catch (Exception ex) {
 			print (ex);
@@ -392,10 +392,11 @@ public class UpdateKSP : MonoBehaviour {
 			Proc = new Process();
 		
 			if (onAMac || onLinux) {
-				Proc.StartInfo.FileName = "Patcher";	
+				Proc.StartInfo.FileName = Path.Combine(ApplicationRootPath(), "Patcher");	
 			} else {
-				Proc.StartInfo.FileName = "Patcher.exe";
+				Proc.StartInfo.FileName = Path.Combine(ApplicationRootPath(), "Patcher.exe");
 			}
+			Proc.StartInfo.WorkingDirectory = ApplicationRootPath();
 			
 			Proc.Start ();
 		} catch (Exception e) {
@@ -468,7 +469,7 @@ public class UpdateKSP : MonoBehaviour {
 		isChecking = false;
 		setting.allowGoToSettings = true;
 		
-		if (needsUpdate || !startGame.kspExists) {
+		if (e.Error == null) {
 			if (needsUpdate || !startGame.kspExists) {
 				
 				

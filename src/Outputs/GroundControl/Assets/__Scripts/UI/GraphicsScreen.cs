@@ -278,7 +278,7 @@ public class GraphicsScreen : MonoBehaviour {
 			
 		// Frame Limit
 		if (CFGFileOperator.fpsLimit > 0) {
-			frameLimitObj.currentStep = (int) ((double) CFGFileOperator.fpsLimit * 0.05 - 2);
+			frameLimitObj.currentStep = Math.Min(Math.Max((int) ((double) CFGFileOperator.fpsLimit * 0.05 - 2), 1), frameLimitObj.totalSteps - 1);
 		} else {
 			frameLimitObj.currentStep = 0;
 		}
@@ -389,7 +389,7 @@ public class GraphicsScreen : MonoBehaviour {
 		// Terrain Detail
         if (terrainDetailSlider.Value >= 0f && terrainDetailSlider.Value < 0.5f)
             CFGFileOperator.terrainDetail = " Low";
-        else if (terrainDetailSlider.Value >= 0.5f && terrainDetailSlider.Value < 1f)
+        else if (terrainDetailSlider.Value >= 0.5f && terrainDetailSlider.Value < 0.66f)
             CFGFileOperator.terrainDetail = " Default";
 		else
 			CFGFileOperator.terrainDetail = " High";
