@@ -123,7 +123,7 @@ public class MainScreenTests
 		using Launch l = new Launch();
 		File.WriteAllText(l["KSP_LATEST_VERSION.vrs"], "BUILD = 705\n");
 		l.Start("http://127.0.0.1:1");
-		Assert.True(l.Printed("Connection refused"));
+		Assert.True(l.Printed("System.Net.WebException"));
 		l.Do("wait 0.2");
 		Assert.Equal("Update", l.Line("Update"));
 	}
