@@ -57,30 +57,30 @@ public class AudioScreen : MonoBehaviour {
 			normalizerTag.Text = "Disabled";
 		}
 
-		this.spaceCraftTag.Text = System.Math.Round((double)spaceCraftSlider.Value, 2).ToString("0%");
-		this.ambienceTag.Text = System.Math.Round((double)ambienceSlider.Value, 2).ToString("0%");
-		this.uiTag.Text = System.Math.Round((double)uiSlider.Value, 2).ToString("0%");
-		this.musicTag.Text = System.Math.Round((double)musicSlider.Value, 2).ToString("0%");
-		this.voicesTag.Text = System.Math.Round((double)voicesSlider.Value, 2).ToString("0%");
-		this.thresholdTag.Text = System.Math.Round((double)(thresholdSlider.Value * 5.0f), 2).ToString("0.0");
-		this.responsivenessTag.Text = System.Math.Round((double)(responsivenessSlider.Value * 32.0f), 2).ToString("0");
+		this.spaceCraftTag.Text = System.Math.Round(spaceCraftSlider.Value, 2).ToString("0%");
+		this.ambienceTag.Text = System.Math.Round(ambienceSlider.Value, 2).ToString("0%");
+		this.uiTag.Text = System.Math.Round(uiSlider.Value, 2).ToString("0%");
+		this.musicTag.Text = System.Math.Round(musicSlider.Value, 2).ToString("0%");
+		this.voicesTag.Text = System.Math.Round(voicesSlider.Value, 2).ToString("0%");
+		this.thresholdTag.Text = System.Math.Round(thresholdSlider.Value * 5.0f, 2).ToString("0.0");
+		this.responsivenessTag.Text = System.Math.Round(responsivenessSlider.Value * 32.0f, 2).ToString("0");
 	}
 
 	void audioChangedDel(IUIObject obj){
 		if(obj == spaceCraftSlider){
-			this.spaceCraftTag.Text = System.Math.Round((double)spaceCraftSlider.Value, 2).ToString("0%");
+			this.spaceCraftTag.Text = System.Math.Round(spaceCraftSlider.Value, 2).ToString("0%");
 		}else if(obj == ambienceSlider){
-			this.ambienceTag.Text = System.Math.Round((double)ambienceSlider.Value, 2).ToString("0%");
+			this.ambienceTag.Text = System.Math.Round(ambienceSlider.Value, 2).ToString("0%");
 		}else if(obj == uiSlider){
-			this.uiTag.Text = System.Math.Round((double)uiSlider.Value, 2).ToString("0%");
+			this.uiTag.Text = System.Math.Round(uiSlider.Value, 2).ToString("0%");
 		}else if(obj == musicSlider){
-			this.musicTag.Text = System.Math.Round((double)musicSlider.Value, 2).ToString("0%");
+			this.musicTag.Text = System.Math.Round(musicSlider.Value, 2).ToString("0%");
 		}else if(obj == voicesSlider){
-			this.voicesTag.Text = System.Math.Round((double)voicesSlider.Value, 2).ToString("0%");
+			this.voicesTag.Text = System.Math.Round(voicesSlider.Value, 2).ToString("0%");
 		}else if(obj == thresholdSlider){
-			this.thresholdTag.Text = System.Math.Round((double)(thresholdSlider.Value * 5.0f), 2).ToString("0.0");
+			this.thresholdTag.Text = System.Math.Round(thresholdSlider.Value * 5.0f, 2).ToString("0.0");
 		}else if(obj == responsivenessSlider){
-			this.responsivenessTag.Text = System.Math.Round((double)(responsivenessSlider.Value * 32.0f), 2).ToString("0");
+			this.responsivenessTag.Text = System.Math.Round(responsivenessSlider.Value * 32.0f, 2).ToString("0");
 		}else if(obj == normalizerBox){
 			if(normalizerBox.StateName == "Checked"){
 				normalizerTag.Text = "Enabled";

@@ -41,7 +41,7 @@ public class CFGFileOperator : MonoBehaviour
         }
         if (File.Exists(settingsPath))
         {
-            cfgFileLines = File.ReadAllLines(settingsPath).OfType<String>().ToList();
+            cfgFileLines = File.ReadAllLines(settingsPath).ToList();
             //an incompatible file must not overwrite the backup it can be rebuilt from
             if (checkSettingsFile() || !File.Exists(bakPath))
             {
@@ -93,7 +93,7 @@ public class CFGFileOperator : MonoBehaviour
 
     private void createSettingsFile()
     {
-        cfgFileLines = File.ReadAllLines(bakPath).OfType<String>().ToList();
+        cfgFileLines = File.ReadAllLines(bakPath).ToList();
         if (!checkSettingsFile())
         {
             Debug.Log("Incompatible backup file");

@@ -67,8 +67,7 @@ public class GraphicsScreen : MonoBehaviour {
 		scatterDensityObj.currentStep = 9;
 		scatterDensityObj.values = new List<string>();
 		for (int i = 0; i < 10; i++) {
-			string tempValue = string.Empty + Convert.ToString(i * 10);
-			scatterDensityObj.values.Add(tempValue);
+			scatterDensityObj.values.Add(Convert.ToString(i * 10));
 		}
 		
 		renderQObj = new DynamicUIElement();
@@ -130,52 +129,51 @@ public class GraphicsScreen : MonoBehaviour {
 		frameLimitObj.values = new List<string>();
 		frameLimitObj.values.Add("Default");
 		for (int i = 3; i < 10; i++) {
-			string tempValue = string.Empty + Convert.ToString(i * 20) + " FPS";
-			frameLimitObj.values.Add(tempValue);
+			frameLimitObj.values.Add(Convert.ToString(i * 20) + " FPS");
 		}
 		// Terrain Detail Events
-		((AutoSpriteControlBase) terrainDetailSlider).AddValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel ));
+		terrainDetailSlider.AddValueChangedDelegate(graphicsChangedDel);
 		
 		// SM3 Shder Events
-		sm3ShaderBox.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		sm3ShaderBox.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Terrain Scatter Events
-		terrainScatterBox.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		terrainScatterBox.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Scatter Density Events
-		scatterDensitySlider.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		scatterDensitySlider.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Render Quality Events
-		renderQSlider.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		renderQSlider.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Texture Quality Events
-		((AutoSpriteControlBase) textureQMinusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
-		((AutoSpriteControlBase) textureQPlusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		textureQMinusBut.SetValueChangedDelegate(graphicsChangedDel);
+		textureQPlusBut.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// File Fallback Shader Events
-		fallBackShaderBox.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		fallBackShaderBox.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Aero FX Events
-		aeroFXSlider.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		aeroFXSlider.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Screen Resolution Events
-		((AutoSpriteControlBase) screenResMinusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
-		((AutoSpriteControlBase) screenResPlusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		screenResMinusBut.SetValueChangedDelegate(graphicsChangedDel);
+		screenResPlusBut.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Full Screen Events
-		fullScreenBox.SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		fullScreenBox.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Anti Aliasing Events
-		((AutoSpriteControlBase) antiAliasMinusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
-		((AutoSpriteControlBase) antiAliasPlusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		antiAliasMinusBut.SetValueChangedDelegate(graphicsChangedDel);
+		antiAliasPlusBut.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// VSync Events
-		((AutoSpriteControlBase) vSyncMinusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
-		((AutoSpriteControlBase) vSyncPlusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		vSyncMinusBut.SetValueChangedDelegate(graphicsChangedDel);
+		vSyncPlusBut.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Frame Limit Events
-		((AutoSpriteControlBase) frameLimitMinusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
-		((AutoSpriteControlBase) frameLimitPlusBut).SetValueChangedDelegate(new EZValueChangedDelegate(graphicsChangedDel));
+		frameLimitMinusBut.SetValueChangedDelegate(graphicsChangedDel);
+		frameLimitPlusBut.SetValueChangedDelegate(graphicsChangedDel);
 		
 		// Set Initial UI Values
 		setInitialUIValues();
@@ -241,7 +239,7 @@ public class GraphicsScreen : MonoBehaviour {
 		// Scatter Density
 		scatterDensitySlider.defaultValue = CFGFileOperator.scatterDensity;
 		scatterDensitySlider.Value = CFGFileOperator.scatterDensity;
-		scatterDensityLabel.Text = Math.Round((double) scatterDensitySlider.Value, 1).ToString("0%");
+		scatterDensityLabel.Text = Math.Round(scatterDensitySlider.Value, 1).ToString("0%");
 
 		// Render Quality
 		renderQSlider.defaultValue = CFGFileOperator.renderQ / 5;
@@ -266,7 +264,7 @@ public class GraphicsScreen : MonoBehaviour {
 		}
 		
 		// Anti Aliasing
-		antiAliasObj.currentStep = (int) Math.Floor((double) (CFGFileOperator.antialias / 2));
+		antiAliasObj.currentStep = (int) Math.Floor(CFGFileOperator.antialias / 2);
 		if (antiAliasObj.currentStep > 3) {
 			antiAliasObj.currentStep = 3;
 		}
@@ -278,7 +276,7 @@ public class GraphicsScreen : MonoBehaviour {
 			
 		// Frame Limit
 		if (CFGFileOperator.fpsLimit > 0) {
-			frameLimitObj.currentStep = Math.Min(Math.Max((int) ((double) CFGFileOperator.fpsLimit * 0.05 - 2), 1), frameLimitObj.totalSteps - 1);
+			frameLimitObj.currentStep = Math.Min(Math.Max((int) (CFGFileOperator.fpsLimit * 0.05 - 2), 1), frameLimitObj.totalSteps - 1);
 		} else {
 			frameLimitObj.currentStep = 0;
 		}
@@ -374,7 +372,7 @@ public class GraphicsScreen : MonoBehaviour {
 				frameLimitLabel.Text = frameLimitObj.values[frameLimitObj.currentStep];
 			}
 		} else if (obj == scatterDensitySlider) {
-			scatterDensityLabel.Text = Math.Round((double) scatterDensitySlider.Value, 1).ToString("0%");
+			scatterDensityLabel.Text = Math.Round(scatterDensitySlider.Value, 1).ToString("0%");
         } else if (obj == renderQSlider) {
 			int renderQRounded = (int) Math.Round(renderQSlider.Value * 5);
 			renderQLabel.Text = renderQObj.values[renderQRounded];
