@@ -97,9 +97,9 @@ public class AdvancedScreen : MonoBehaviour {
 			advSettings.setLauncherState("False");
 		}
 		if(x64But.StateName == "Checked"){
-			advSettings.setx64tate("True");
+			advSettings.setx64State("True");
 		}else{
-			advSettings.setx64tate("False");
+			advSettings.setx64State("False");
 		}
 	}
 
@@ -141,9 +141,9 @@ public class AdvancedScreen : MonoBehaviour {
 		}
 		if(obj == x64But){
 			if(x64But.StateName == "Checked"){
-				advSettings.setx64tate("True");
+				advSettings.setx64State("True");
 			}else{
-				advSettings.setx64tate("False");
+				advSettings.setx64State("False");
 			}
 		}
 	}

@@ -148,7 +148,7 @@ public class AdvancedSettings : MonoBehaviour {
 		noLog = System.Convert.ToBoolean(state);
 	}
 
-	public void setx64tate(string state){
+	public void setx64State(string state){
 		x64Player = System.Convert.ToBoolean(state);
 	}
 }

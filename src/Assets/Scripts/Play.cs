@@ -111,39 +111,38 @@ public class Play : MonoBehaviour {
 	void QuitAndStartGame ()
 	{
 		
-		ProcessStartInfo x = new ProcessStartInfo();
-		x.Arguments = launchFlags();
+		ProcessStartInfo startInfo = new ProcessStartInfo();
+		startInfo.Arguments = launchFlags();
 		
 		if (Application.platform.ToString().Contains("indows")) {
 			if(!File.Exists(ApplicationRootPath() + "/../../appmanifest_220200.acf")) {
-				x.Verb = "runas";
+				startInfo.Verb = "runas";
 			}
 		}
-		x.FileName = exePath;
-		x.UseShellExecute = true;
-		x.CreateNoWindow = true;
-		Process process;
-		process = Process.Start(x);
+		startInfo.FileName = exePath;
+		startInfo.UseShellExecute = true;
+		startInfo.CreateNoWindow = true;
+		Process.Start(startInfo);
 		Application.Quit();
 		
 	}
 	
 	private string launchFlags() {
-		string readValue = string.Empty;
+		string arguments = string.Empty;
 		if (advSet.extChar) {
 			Environment.SetEnvironmentVariable("LC_ALL", "C");
 		}
 		if (advSet.fakeFullS) {
-			readValue += "-popupwindow ";
+			arguments += "-popupwindow ";
 		}
 		if (advSet.noLog) {
-			readValue += "-nolog ";
+			arguments += "-nolog ";
 		}
 		if (advSet.AMD) {
-			readValue += "-force-gfx-st ";
+			arguments += "-force-gfx-st ";
 		}
-		UnityEngine.Debug.Log("Arguments: " + readValue);
-		return readValue;
+		UnityEngine.Debug.Log("Arguments: " + arguments);
+		return arguments;
 	}
 	
 	

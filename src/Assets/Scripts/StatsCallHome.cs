@@ -72,8 +72,8 @@ public class StatsCallHome : MonoBehaviour
 		if(!quit)
 			Application.CancelQuit();
 			
-		bool edU = GameObject.Find("AdvSettings").GetComponent<AdvancedSettings>().dontShowLauncher;
-		if(edU){
+		bool dontShowLauncher = GameObject.Find("AdvSettings").GetComponent<AdvancedSettings>().dontShowLauncher;
+		if(dontShowLauncher){
 			SendInfo("DISABLED");
 		}else{
 			SendInfo("ENABLED");
