@@ -42,8 +42,9 @@ public class CFGFileOperator : MonoBehaviour
         if (File.Exists(settingsPath))
         {
             cfgFileLines = File.ReadAllLines(settingsPath).ToList();
+            bool isCompatible = checkSettingsFile();
             //an incompatible file must not overwrite the backup it can be rebuilt from
-            if (checkSettingsFile() || !File.Exists(bakPath))
+            if (isCompatible || !File.Exists(bakPath))
             {
                 try
                 {
@@ -55,7 +56,7 @@ public class CFGFileOperator : MonoBehaviour
                     Debug.Log("Could not overwrite backup file, reason " + e.Message);
                 }
             }
-            if (!checkSettingsFile())
+            if (!isCompatible)
             {
                 createSettingsFile();
                 initializeUIVariables();
